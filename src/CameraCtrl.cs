@@ -40,9 +40,7 @@ public class CameraCtrl : MonoBehaviour
         float rotateValue = rotate * rotateSpeed * Time.deltaTime;
         var modCam = vcam.GetCinemachineComponent<CinemachineTransposer>();
         modCam.m_FollowOffset.x += rotateValue;
-        // The clamp adds rotateValue again to the already increased offset, so each step moves by
-        // twice rotateValue within -5 to 1.6.
-        modCam.m_FollowOffset.x = Mathf.Clamp(modCam.m_FollowOffset.x + rotateValue, -5.0f, 1.6f);
+        modCam.m_FollowOffset.x = Mathf.Clamp(modCam.m_FollowOffset.x, -5.0f, 1.6f);
 
     }
 

@@ -93,8 +93,7 @@ public class ballSctrl : MonoBehaviour , CollisionReaction
 
         if (randomDirection == 1)
         {
-            // The starting side is random; the loop below only ever switches to the opposite side
-            // once.
+            // The starting side is random; the loop below switches to the other side each time.
             spinAngle = 25;
         }
         else
@@ -104,7 +103,7 @@ public class ballSctrl : MonoBehaviour , CollisionReaction
 
         while (true)
         {
-            // Switches after about 0.67 s, and then keeps setting that same opposite angle.
+            // Switches to the other side about every 0.67 s.
             knuckleTime += 0.75f * Time.deltaTime;
             if (knuckleTime > 0.5f)
             {
@@ -118,6 +117,7 @@ public class ballSctrl : MonoBehaviour , CollisionReaction
                 {
                     spinAngle = 25;
                 }
+                randomDirection = 1 - randomDirection;
             }
             AddForceAtAngle();
 
