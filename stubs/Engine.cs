@@ -36,6 +36,7 @@ namespace UnityEngine
         public static void Step(params KeyCode[] held)
         {
             Input.Hold(held);
+            var waiting = coroutines.ToList();
             Wake();
             Send("FixedUpdate");
             Physics();
@@ -45,7 +46,7 @@ namespace UnityEngine
                 invokes.Remove(invoke);
                 if (Runs(invoke.owner)) Call(invoke.owner, invoke.method);
             }
-            foreach (var coroutine in coroutines.ToList())
+            foreach (var coroutine in waiting)
             {
                 if (coroutines.Contains(coroutine) && (!Runs(coroutine.owner) || !coroutine.routine.MoveNext()))
                 {
