@@ -22,7 +22,7 @@ public class CameraCtrl : MonoBehaviour
 
          ball = GameObject.FindWithTag("Ball");
          player = GameObject.FindWithTag("Player").GetComponent<PlayerCtrl>();
-        player.OnKicked += InovkeFollowBall;
+        player.OnKicked += InvokeFollowBall;
     }
 
     void FixedUpdate()
@@ -56,10 +56,10 @@ public class CameraCtrl : MonoBehaviour
         player = GameObject.FindWithTag("Player").GetComponent<PlayerCtrl>();
         // Each reset subscribes on the new player instance, so the old instance's event is not
         // used again.
-        player.OnKicked += InovkeFollowBall;
+        player.OnKicked += InvokeFollowBall;
     }
 
-    void InovkeFollowBall()
+    void InvokeFollowBall()
     {
         // The 0.2 s delay lets the kick animation reach the ball before the camera switches.
         Invoke("FollowBall", 0.2f);

@@ -72,13 +72,13 @@ public class GameManager : MonoBehaviour
         // reset.
         if(!isGoal)
         {
-            StartCoroutine(StartCorutineGoalText());
+            StartCoroutine(StartCoroutineGoalText());
             isGoal = true;
         }
         
     }
 
-    IEnumerator StartCorutineGoalText()
+    IEnumerator StartCoroutineGoalText()
     {
         // Runs for about 1.5 seconds of frame time and grows the font by one per frame up to 51.
         while (goalTextTime < 1.5f)
