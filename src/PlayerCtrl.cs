@@ -16,7 +16,7 @@ public class PlayerCtrl : MonoBehaviour
     public SHOOTSTATE shootState { get; private set; }
 
     Animator playerAnim;
-    BallSpawner ballTransform;
+    BallSpawner ballSpawner;
     Rigidbody rd;
 
     int maxBallPower = 100;
@@ -43,8 +43,8 @@ public class PlayerCtrl : MonoBehaviour
         rd = GetComponent<Rigidbody>();
        vCameraTransform = GameObject.Find("CM vcam1").transform;
         ballPower = 0;
-        ballTransform = GameObject.Find("Ball Spawner").GetComponent<BallSpawner>();
-        LookAtBall(ballTransform.transform);
+        ballSpawner = GameObject.Find("Ball Spawner").GetComponent<BallSpawner>();
+        LookAtBall(ballSpawner.transform);
     }
 
     void LookAtBall(Transform _lookTransform)
@@ -126,9 +126,9 @@ public class PlayerCtrl : MonoBehaviour
         {
            // Walks to the spawner position at 3.5 units per second until within 0.001.
            float speed = 3.5f * Time.deltaTime;
-          transform.position = Vector3.MoveTowards(transform.position, ballTransform.transform.position, speed);
+          transform.position = Vector3.MoveTowards(transform.position, ballSpawner.transform.position, speed);
 
-            if (Vector3.Distance(transform.position, ballTransform.transform.position) < 0.001f)
+            if (Vector3.Distance(transform.position, ballSpawner.transform.position) < 0.001f)
             {
                 isFreeKick = false;
             }
