@@ -85,7 +85,7 @@ public class GameManager : MonoBehaviour
         {
             goalText.gameObject.SetActive(true);
             
-            goalTextTime += 1 * Time.deltaTime;
+            goalTextTime += Time.deltaTime;
 
             if(goalText.fontSize <= 50)
             {
